@@ -1,0 +1,137 @@
+namespace CloudStairsEndPointCore.Domain.BusinessTasks.Runtime
+{
+    using CloudStairsEndPointCore.Domain.BusinessTasks.PersistenceModel;
+    using CloudStairsEndPointCore.Domain.BusinessTasks.Settings;
+    using CloudStairsEndPointCore.Domain.BusinessTasks.Template;
+    using CloudStairsFramework.Domain;
+    using CloudStairsFramework.Domain.Environments;
+    using CloudStairsRuntime.Infrastructure;
+    using System;
+    using System.Collections.Generic;
+    using System.Diagnostics;
+
+    /// <summary>
+    /// Turns a bound template into step runtimes, wiring each step's input to parameters or to an
+    /// earlier step's output.
+    /// </summary>
+    internal class TaskRuntimeModel
+    {
+        public TaskRuntimeModel(TaskRunTemplateBoundedOnPremisesConfigs taskConfig, IEnvironmentRuntimeFactory environmentRuntimeFactory)
+        {
+            if (taskConfig == null)
+            {
+                throw new ArgumentNullException("taskConfig");
+            }
+
+            if (environmentRuntimeFactory == null)
+            {
+                throw new ArgumentNullException("environmentRuntimeFactory");
+            }
+
+            this._taskConfig = taskConfig;
+            _environmentRuntimeFactory = environmentRuntimeFactory;
+        }
+
+        public TaskRuntime ToTaskRuntime(TaskRuntimeCallbacks taskCallbacks)
+        {
+            var steps = new List<StepRuntime>();
+            var templatePersistence = this._taskConfig.RunTemplate.TrustedTaskTemplate.ToObjectModel();
+            var templateParams = this._taskConfig.RunTemplate.TrustedTaskParameters.ToObjectModel();
+
+            var stepIndex = 0;
+
+            var stepIdToStepRuntime = new Dictionary<string, StepRuntime>();
+            foreach (var step in templatePersistence.Steps)
+            {
+                OnPremisesEnvironmentSettings onPremSetting = null;
+                // A step with no binding still runs, with null settings.
+                if (!this._taskConfig.StepsOnPremisesEnvironmentConfig.TryGetValue(step.StepId, out onPremSetting))
+                {
+                    Trace.TraceWarning("No on-premisses configuration found");
+                }
+
+                if (step.EnvironmentAssemblies.Count > 0)
+                {
+                    throw new NotImplementedException("Passing assemblies is not supported yet");
+                }
+
+                // For a "dummy" binding the value is null, so the factory receives null settings.
+                var environmentRuntime = _environmentRuntimeFactory.CreateRuntime(step.EnvironmentType, onPremSetting?.Settings, step.EnvironmentRuntimeConfigXml);
+                taskCallbacks.Attach(environmentRuntime, step.Name);
+
+                var taskRuntime = new StepRuntime(environmentRuntime, step.Name);
+
+                // Copies for the closures; the closures run later, after stepIndex has moved on.
+                var localStepIndex = stepIndex;
+                var localStep = step;
+                taskRuntime.InputVariables = new Dictionary<string, Object>();
+                taskRuntime.InputInitVariables = new Dictionary<string, Object>();
+                // Parameters are matched to steps by position, so StepParameters must list steps
+                // in the same order as the template. Example: template step 2 reads
+                // StepParameters[2].
+                foreach (var variable in templateParams.StepParameters[stepIndex].InputVariables)
+                {
+                    // A repeated variable name keeps the last value.
+                    taskRuntime.InputVariables[variable.Name] = variable.Value;
+                }
+
+                foreach (var variable in templateParams.StepParameters[stepIndex].InputInitVariables)
+                {
+                    taskRuntime.InputInitVariables[variable.Name] = variable.Value;
+                }
+
+                // Evaluated only when the step runs, so lookups see only the steps registered by
+                // that time.
+                taskRuntime.InputDocument = () =>
+                {
+                    if (string.IsNullOrEmpty(localStep.InputDocument.SourceStepId))
+                    {
+                        // An empty SourceStepId means the input comes from the template
+                        // parameters, not from another step.
+                        return templateParams.StepParameters[localStepIndex].InputDocument;
+                    }
+                    else if (!stepIdToStepRuntime.ContainsKey(step.InputDocument.SourceStepId))
+                    {
+                        // A source that is later in the sequence is not registered yet when this
+                        // step runs, so forward references fail here.
+                        throw new ApplicationException($"Invalid task definition, {localStep.Name}({localStep.StepId}) output of the step {localStep.InputDocument.SourceStepId} that is later in the execution sequence or doesn't exist");
+                    }
+                    else
+                    {
+                        return stepIdToStepRuntime[localStep.InputDocument.SourceStepId].OutputDocument;
+                    }
+                };
+
+                taskRuntime.DeploymentConfigs = () =>
+                {
+                    // Groups configs by deployment type. Example: items of type A, B, A give A
+                    // with two entries and B with one, in template order.
+                    var configMap = new Dictionary<string, IEnumerable<string>>();
+                    foreach (var deploymentItem in
+                        templatePersistence.Steps[localStepIndex].InputDocument.DeploymentItems)
+                    {
+                        if (!configMap.ContainsKey(deploymentItem.DeploymentType))
+                        {
+                            configMap[deploymentItem.DeploymentType] = new List<string>();
+                        }
+
+                        ((List<string>)configMap[deploymentItem.DeploymentType]).Add(deploymentItem.DeploymentConfigXml);
+                    }
+
+                    return configMap;
+                };
+
+                // Registered after the closures are built; a step naming itself as source is
+                // therefore found and reads its own output, which is still null.
+                stepIdToStepRuntime[step.StepId] = taskRuntime;
+                steps.Add(taskRuntime);
+                stepIndex++;
+            }
+
+            return new TaskRuntime(steps);
+        }
+
+        private readonly TaskRunTemplateBoundedOnPremisesConfigs _taskConfig;
+        private readonly IEnvironmentRuntimeFactory _environmentRuntimeFactory;
+    }
+}
