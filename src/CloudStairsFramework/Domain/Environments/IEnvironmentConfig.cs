@@ -1,0 +1,6 @@
+namespace CloudStairsFramework.Domain.Environments
+{
+    public interface IEnvironmentConfig
+    {
+    }
+}
