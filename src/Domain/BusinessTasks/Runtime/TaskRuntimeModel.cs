@@ -80,8 +80,7 @@ namespace CloudStairsEndPointCore.Domain.BusinessTasks.Runtime
                     taskRuntime.InputInitVariables[variable.Name] = variable.Value;
                 }
 
-                // Evaluated only when the step runs, so lookups see only the steps registered by
-                // that time.
+                // Evaluated only when the step runs, so an earlier step's output is there by then.
                 taskRuntime.InputDocument = () =>
                 {
                     if (string.IsNullOrEmpty(localStep.InputDocument.SourceStepId))
@@ -90,10 +89,11 @@ namespace CloudStairsEndPointCore.Domain.BusinessTasks.Runtime
                         // parameters, not from another step.
                         return templateParams.StepParameters[localStepIndex].InputDocument;
                     }
-                    else if (!stepIdToStepRuntime.ContainsKey(step.InputDocument.SourceStepId))
+                    else if (!stepIdToStepRuntime.ContainsKey(step.InputDocument.SourceStepId)
+                        || steps.IndexOf(stepIdToStepRuntime[localStep.InputDocument.SourceStepId]) > localStepIndex)
                     {
-                        // A source that is later in the sequence is not registered yet when this
-                        // step runs, so forward references fail here.
+                        // Every step is registered before any runs, so a source that is later in
+                        // the sequence is told apart by its position.
                         throw new ApplicationException($"Invalid task definition, {localStep.Name}({localStep.StepId}) output of the step {localStep.InputDocument.SourceStepId} that is later in the execution sequence or doesn't exist");
                     }
                     else
