@@ -12,6 +12,8 @@ namespace CloudStairsEndPointCore.Tests
     using System.Collections.Generic;
     using System.IO;
     using System.Linq;
+    using System.Reflection;
+    using System.Runtime.Remoting;
     using Xunit;
 
     public class TaskJobTests
@@ -24,6 +26,9 @@ namespace CloudStairsEndPointCore.Tests
             var lines = new List<string>();
             var callbacks = new TaskRuntimeCallbacks(lines.Add);
             var taskRuntime = new TaskRuntimeModel(config, Example.Factory).ToTaskRuntime(callbacks);
+            // A lease would disconnect a runtime that waits some minutes for its step.
+            var inDomain = typeof(DynamicEnvironmentRuntime).GetField("_runtimeObject", BindingFlags.NonPublic | BindingFlags.Instance);
+            Assert.Null(RemotingServices.GetLifetimeService((MarshalByRefObject)inDomain.GetValue(taskRuntime.RuntimeSteps.Last().EnvironmentRuntime)));
 
             using (var task = new TaskInstance(taskRuntime, callbacks))
             {

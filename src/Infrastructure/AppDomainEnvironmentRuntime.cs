@@ -62,6 +62,15 @@ namespace CloudStairsEndPointCore.Infrastructure
                 new object[] { inputDocument, deploymentConfigs, inputVariables, inputInitVariables });
         }
 
+        /// <summary>
+        /// No lease, so the proxy stays connected however long it waits between calls; unloading
+        /// the domain on dispose releases the object.
+        /// </summary>
+        public override object InitializeLifetimeService()
+        {
+            return null;
+        }
+
         public void Dispose()
         {
             // The exchange means a second Dispose finds null and does nothing.
