@@ -21,13 +21,22 @@ namespace CloudStairsEndPointCore.Infrastructure
             // Shares the base directory so that the new domain can resolve this assembly.
             setup.ApplicationBase = AppDomain.CurrentDomain.SetupInformation.ApplicationBase;
             _runtimeAppDomain = AppDomain.CreateDomain("AppDomainEnvironmentRuntime", null, setup);
-            Type runtimeType = typeof(AppDomainEnvironmentRuntime);
-            _runtimeAppDomain.Load(runtimeType.Assembly.FullName);
-            // Returns a proxy; the instance itself lives in the new domain.
-            _runtimeObject = (AppDomainEnvironmentRuntime)_runtimeAppDomain.CreateInstanceAndUnwrap(runtimeType.Assembly.FullName, runtimeType.FullName);
-            var initializeMethod = runtimeType.GetMethod("Initialize");
-            // The call runs inside the new domain, so the step assemblies load there and not here.
-            initializeMethod.Invoke(_runtimeObject, new object[] { assemblies });
+            try
+            {
+                Type runtimeType = typeof(AppDomainEnvironmentRuntime);
+                _runtimeAppDomain.Load(runtimeType.Assembly.FullName);
+                // Returns a proxy; the instance itself lives in the new domain.
+                _runtimeObject = (AppDomainEnvironmentRuntime)_runtimeAppDomain.CreateInstanceAndUnwrap(runtimeType.Assembly.FullName, runtimeType.FullName);
+                var initializeMethod = runtimeType.GetMethod("Initialize");
+                // The call runs inside the new domain, so the step assemblies load there and not here.
+                initializeMethod.Invoke(_runtimeObject, new object[] { assemblies });
+            }
+            catch
+            {
+                // No caller gets this object to dispose, so the domain is unloaded here.
+                Dispose();
+                throw;
+            }
         }
 
         public void Dispose()
