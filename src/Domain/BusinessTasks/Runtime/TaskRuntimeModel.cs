@@ -41,91 +41,107 @@ namespace CloudStairsEndPointCore.Domain.BusinessTasks.Runtime
             var stepIndex = 0;
 
             var stepIdToStepRuntime = new Dictionary<string, StepRuntime>();
-            foreach (var step in templatePersistence.Steps)
+            var environmentRuntimes = new List<IEnvironmentRuntime>();
+            try
             {
-                OnPremisesEnvironmentSettings onPremSetting = null;
-                // A step with no binding still runs, with null settings.
-                if (!this._taskConfig.StepsOnPremisesEnvironmentConfig.TryGetValue(step.StepId, out onPremSetting))
+                foreach (var step in templatePersistence.Steps)
                 {
-                    Trace.TraceWarning("No on-premisses configuration found");
-                }
-
-                if (step.EnvironmentAssemblies.Count > 0)
-                {
-                    throw new NotImplementedException("Passing assemblies is not supported yet");
-                }
-
-                // For a "dummy" binding the value is null, so the factory receives null settings.
-                var environmentRuntime = _environmentRuntimeFactory.CreateRuntime(step.EnvironmentType, onPremSetting?.Settings, step.EnvironmentRuntimeConfigXml);
-                taskCallbacks.Attach(environmentRuntime, step.Name);
-
-                var taskRuntime = new StepRuntime(environmentRuntime, step.Name);
-
-                // Copies for the closures; the closures run later, after stepIndex has moved on.
-                var localStepIndex = stepIndex;
-                var localStep = step;
-                taskRuntime.InputVariables = new Dictionary<string, Object>();
-                taskRuntime.InputInitVariables = new Dictionary<string, Object>();
-                // Parameters are matched to steps by position, so StepParameters must list steps
-                // in the same order as the template. Example: template step 2 reads
-                // StepParameters[2].
-                foreach (var variable in templateParams.StepParameters[stepIndex].InputVariables)
-                {
-                    // A repeated variable name keeps the last value.
-                    taskRuntime.InputVariables[variable.Name] = variable.Value;
-                }
-
-                foreach (var variable in templateParams.StepParameters[stepIndex].InputInitVariables)
-                {
-                    taskRuntime.InputInitVariables[variable.Name] = variable.Value;
-                }
-
-                // Evaluated only when the step runs, so an earlier step's output is there by then.
-                taskRuntime.InputDocument = () =>
-                {
-                    if (string.IsNullOrEmpty(localStep.InputDocument.SourceStepId))
+                    OnPremisesEnvironmentSettings onPremSetting = null;
+                    // A step with no binding still runs, with null settings.
+                    if (!this._taskConfig.StepsOnPremisesEnvironmentConfig.TryGetValue(step.StepId, out onPremSetting))
                     {
-                        // An empty SourceStepId means the input comes from the template
-                        // parameters, not from another step.
-                        return templateParams.StepParameters[localStepIndex].InputDocument;
+                        Trace.TraceWarning("No on-premisses configuration found");
                     }
-                    else if (!stepIdToStepRuntime.ContainsKey(step.InputDocument.SourceStepId)
-                        || steps.IndexOf(stepIdToStepRuntime[localStep.InputDocument.SourceStepId]) > localStepIndex)
-                    {
-                        // Every step is registered before any runs, so a source that is later in
-                        // the sequence is told apart by its position.
-                        throw new ApplicationException($"Invalid task definition, {localStep.Name}({localStep.StepId}) output of the step {localStep.InputDocument.SourceStepId} that is later in the execution sequence or doesn't exist");
-                    }
-                    else
-                    {
-                        return stepIdToStepRuntime[localStep.InputDocument.SourceStepId].OutputDocument;
-                    }
-                };
 
-                taskRuntime.DeploymentConfigs = () =>
-                {
-                    // Groups configs by deployment type. Example: items of type A, B, A give A
-                    // with two entries and B with one, in template order.
-                    var configMap = new Dictionary<string, IEnumerable<string>>();
-                    foreach (var deploymentItem in
-                        templatePersistence.Steps[localStepIndex].InputDocument.DeploymentItems)
+                    if (step.EnvironmentAssemblies.Count > 0)
                     {
-                        if (!configMap.ContainsKey(deploymentItem.DeploymentType))
+                        throw new NotImplementedException("Passing assemblies is not supported yet");
+                    }
+
+                    // For a "dummy" binding the value is null, so the factory receives null settings.
+                    var environmentRuntime = _environmentRuntimeFactory.CreateRuntime(step.EnvironmentType, onPremSetting?.Settings, step.EnvironmentRuntimeConfigXml);
+                    environmentRuntimes.Add(environmentRuntime);
+                    taskCallbacks.Attach(environmentRuntime, step.Name);
+
+                    var taskRuntime = new StepRuntime(environmentRuntime, step.Name);
+
+                    // Copies for the closures; the closures run later, after stepIndex has moved on.
+                    var localStepIndex = stepIndex;
+                    var localStep = step;
+                    taskRuntime.InputVariables = new Dictionary<string, Object>();
+                    taskRuntime.InputInitVariables = new Dictionary<string, Object>();
+                    // Parameters are matched to steps by position, so StepParameters must list steps
+                    // in the same order as the template. Example: template step 2 reads
+                    // StepParameters[2].
+                    foreach (var variable in templateParams.StepParameters[stepIndex].InputVariables)
+                    {
+                        // A repeated variable name keeps the last value.
+                        taskRuntime.InputVariables[variable.Name] = variable.Value;
+                    }
+
+                    foreach (var variable in templateParams.StepParameters[stepIndex].InputInitVariables)
+                    {
+                        taskRuntime.InputInitVariables[variable.Name] = variable.Value;
+                    }
+
+                    // Evaluated only when the step runs, so an earlier step's output is there by then.
+                    taskRuntime.InputDocument = () =>
+                    {
+                        if (string.IsNullOrEmpty(localStep.InputDocument.SourceStepId))
                         {
-                            configMap[deploymentItem.DeploymentType] = new List<string>();
+                            // An empty SourceStepId means the input comes from the template
+                            // parameters, not from another step.
+                            return templateParams.StepParameters[localStepIndex].InputDocument;
+                        }
+                        else if (!stepIdToStepRuntime.ContainsKey(step.InputDocument.SourceStepId)
+                            || steps.IndexOf(stepIdToStepRuntime[localStep.InputDocument.SourceStepId]) > localStepIndex)
+                        {
+                            // Every step is registered before any runs, so a source that is later in
+                            // the sequence is told apart by its position.
+                            throw new ApplicationException($"Invalid task definition, {localStep.Name}({localStep.StepId}) output of the step {localStep.InputDocument.SourceStepId} that is later in the execution sequence or doesn't exist");
+                        }
+                        else
+                        {
+                            return stepIdToStepRuntime[localStep.InputDocument.SourceStepId].OutputDocument;
+                        }
+                    };
+
+                    taskRuntime.DeploymentConfigs = () =>
+                    {
+                        // Groups configs by deployment type. Example: items of type A, B, A give A
+                        // with two entries and B with one, in template order.
+                        var configMap = new Dictionary<string, IEnumerable<string>>();
+                        foreach (var deploymentItem in
+                            templatePersistence.Steps[localStepIndex].InputDocument.DeploymentItems)
+                        {
+                            if (!configMap.ContainsKey(deploymentItem.DeploymentType))
+                            {
+                                configMap[deploymentItem.DeploymentType] = new List<string>();
+                            }
+
+                            ((List<string>)configMap[deploymentItem.DeploymentType]).Add(deploymentItem.DeploymentConfigXml);
                         }
 
-                        ((List<string>)configMap[deploymentItem.DeploymentType]).Add(deploymentItem.DeploymentConfigXml);
-                    }
+                        return configMap;
+                    };
 
-                    return configMap;
-                };
+                    // Registered after the closures are built; a step naming itself as source is
+                    // therefore found and reads its own output, which is still null.
+                    stepIdToStepRuntime[step.StepId] = taskRuntime;
+                    steps.Add(taskRuntime);
+                    stepIndex++;
+                }
+            }
+            catch
+            {
+                // No TaskRuntime is returned to dispose them, so the runtimes already created are
+                // released here.
+                foreach (var environmentRuntime in environmentRuntimes)
+                {
+                    (environmentRuntime as IDisposable)?.Dispose();
+                }
 
-                // Registered after the closures are built; a step naming itself as source is
-                // therefore found and reads its own output, which is still null.
-                stepIdToStepRuntime[step.StepId] = taskRuntime;
-                steps.Add(taskRuntime);
-                stepIndex++;
+                throw;
             }
 
             return new TaskRuntime(steps);
