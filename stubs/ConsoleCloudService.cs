@@ -12,7 +12,7 @@ namespace CloudStairsEndPointCore.Stubs
 
     internal class ConsoleCloudService : IMessageService
     {
-        public ConsoleCloudService(TextReader input, TextWriter output, IXmlSerializerService22 xmlSerializerService)
+        public ConsoleCloudService(TextReader input, TextWriter output, IXmlSerializerService xmlSerializerService)
         {
             _input = input;
             _output = output;
@@ -54,6 +54,6 @@ namespace CloudStairsEndPointCore.Stubs
 
         private readonly TextReader _input;
         private readonly TextWriter _output;
-        private readonly IXmlSerializerService22 _xmlSerializerService;
+        private readonly IXmlSerializerService _xmlSerializerService;
     }
 }

@@ -9,7 +9,7 @@ namespace CloudStairsEndPointCore.Infrastructure
     /// Writes each object as one XML element with no declaration, so that documents can follow one
     /// another in a stream.
     /// </summary>
-    internal class XmlSerializerService : IXmlSerializerService22
+    internal class XmlSerializerService : IXmlSerializerService
     {
         public string Serialize(object obj)
         {

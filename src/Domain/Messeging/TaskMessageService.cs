@@ -20,7 +20,7 @@ namespace CloudStairsEndPointCore.Domain.Messeging
         public TaskMessageService(
             IEnvironmentConfigRepository environmentConfigRepository,
             IEnvironmentRuntimeFactory environmentRuntimeFactory,
-            IXmlSerializerService22 xmlSerializerService)
+            IXmlSerializerService xmlSerializerService)
         {
             _environmentConfigRepository = environmentConfigRepository;
             _environmentRuntimeFactory = environmentRuntimeFactory;
@@ -71,6 +71,6 @@ namespace CloudStairsEndPointCore.Domain.Messeging
 
         private readonly IEnvironmentConfigRepository _environmentConfigRepository;
         private readonly IEnvironmentRuntimeFactory _environmentRuntimeFactory;
-        private readonly IXmlSerializerService22 _xmlSerializerService;
+        private readonly IXmlSerializerService _xmlSerializerService;
     }
 }

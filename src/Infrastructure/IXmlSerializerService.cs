@@ -5,7 +5,7 @@ namespace CloudStairsEndPointCore.Infrastructure
     /// <summary>
     /// Converts objects to XML and back; Deserialize needs the target type.
     /// </summary>
-    internal interface IXmlSerializerService22
+    internal interface IXmlSerializerService
     {
         string Serialize(object obj);
 
