@@ -27,10 +27,10 @@ namespace CloudStairsEndPointCore.Infrastructure
             // Matches the interface by full name because the framework type may come from a
             // different loaded copy. First() throws when no type implements it, and an empty list
             // leaves asm null.
-            var t = asm.GetTypes().Where(i => i.GetInterface("CloudStairsFramework.Domain.Environments.IEnvironmentFactory") != null).First();
+            var factoryType = asm.GetTypes().Where(type => type.GetInterface("CloudStairsFramework.Domain.Environments.IEnvironmentFactory") != null).First();
 
-            MethodInfo creationMethod = t.GetMethod("Runtime");
-            object factory = Activator.CreateInstance(t);
+            MethodInfo creationMethod = factoryType.GetMethod("Runtime");
+            object factory = Activator.CreateInstance(factoryType);
 
             // The runtime is found and called by reflection only, so its type need not be known in
             // this domain.

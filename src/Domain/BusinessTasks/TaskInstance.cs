@@ -58,18 +58,18 @@ namespace CloudStairsEndPointCore.Domain.BusinessTasks
 
             // Order matters: a later step may read an earlier step's OutputDocument through its
             // InputDocument function.
-            foreach (var STEP in _taskRuntime.RuntimeSteps)
+            foreach (var step in _taskRuntime.RuntimeSteps)
             {
-                _debugOutputCallback("Processing: " + STEP.Name + "(" + STEP.EnvironmentRuntime.GetType().Name + ")");
-                STEP.OutputDocument = STEP.EnvironmentRuntime.Run(
-                    STEP.InputDocument(),
-                    STEP.DeploymentConfigs(),
-                    STEP.InputVariables,
-                    STEP.InputInitVariables);
-                Trace.TraceInformation("Result: " + (STEP.OutputDocument ?? "NULL"));
+                _debugOutputCallback("Processing: " + step.Name + "(" + step.EnvironmentRuntime.GetType().Name + ")");
+                step.OutputDocument = step.EnvironmentRuntime.Run(
+                    step.InputDocument(),
+                    step.DeploymentConfigs(),
+                    step.InputVariables,
+                    step.InputInitVariables);
+                Trace.TraceInformation("Result: " + (step.OutputDocument ?? "NULL"));
                 // The task result is the last step's output, or an empty string when there are no
                 // steps.
-                outputDocument = STEP.OutputDocument;
+                outputDocument = step.OutputDocument;
             }
 
             _debugOutputCallback("TaskInstance.Run() ended");

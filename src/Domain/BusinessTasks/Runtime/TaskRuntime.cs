@@ -20,11 +20,11 @@ namespace CloudStairsEndPointCore.Domain.BusinessTasks.Runtime
 
         public void Dispose()
         {
-            foreach (var STEP in RuntimeSteps)
+            foreach (var step in RuntimeSteps)
             {
-                if (STEP.EnvironmentRuntime != null)
+                if (step.EnvironmentRuntime != null)
                 {
-                    var disposable = STEP.EnvironmentRuntime as IDisposable;
+                    var disposable = step.EnvironmentRuntime as IDisposable;
                     if (disposable != null)
                     {
                         disposable.Dispose();

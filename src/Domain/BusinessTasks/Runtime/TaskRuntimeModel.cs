@@ -63,29 +63,29 @@ namespace CloudStairsEndPointCore.Domain.BusinessTasks.Runtime
                     environmentRuntimes.Add(environmentRuntime);
                     taskCallbacks.Attach(environmentRuntime, step.Name);
 
-                    var taskRuntime = new StepRuntime(environmentRuntime, step.Name);
+                    var stepRuntime = new StepRuntime(environmentRuntime, step.Name);
 
                     // Copies for the closures; the closures run later, after stepIndex has moved on.
                     var localStepIndex = stepIndex;
                     var localStep = step;
-                    taskRuntime.InputVariables = new Dictionary<string, Object>();
-                    taskRuntime.InputInitVariables = new Dictionary<string, Object>();
+                    stepRuntime.InputVariables = new Dictionary<string, Object>();
+                    stepRuntime.InputInitVariables = new Dictionary<string, Object>();
                     // Parameters are matched to steps by position, so StepParameters must list steps
                     // in the same order as the template. Example: template step 2 reads
                     // StepParameters[2].
                     foreach (var variable in templateParams.StepParameters[stepIndex].InputVariables)
                     {
                         // A repeated variable name keeps the last value.
-                        taskRuntime.InputVariables[variable.Name] = variable.Value;
+                        stepRuntime.InputVariables[variable.Name] = variable.Value;
                     }
 
                     foreach (var variable in templateParams.StepParameters[stepIndex].InputInitVariables)
                     {
-                        taskRuntime.InputInitVariables[variable.Name] = variable.Value;
+                        stepRuntime.InputInitVariables[variable.Name] = variable.Value;
                     }
 
                     // Evaluated only when the step runs, so an earlier step's output is there by then.
-                    taskRuntime.InputDocument = () =>
+                    stepRuntime.InputDocument = () =>
                     {
                         if (string.IsNullOrEmpty(localStep.InputDocument.SourceStepId))
                         {
@@ -106,7 +106,7 @@ namespace CloudStairsEndPointCore.Domain.BusinessTasks.Runtime
                         }
                     };
 
-                    taskRuntime.DeploymentConfigs = () =>
+                    stepRuntime.DeploymentConfigs = () =>
                     {
                         // Groups configs by deployment type. Example: items of type A, B, A give A
                         // with two entries and B with one, in template order.
@@ -127,8 +127,8 @@ namespace CloudStairsEndPointCore.Domain.BusinessTasks.Runtime
 
                     // Registered after the closures are built; a step naming itself as source is
                     // therefore found and reads its own output, which is still null.
-                    stepIdToStepRuntime[step.StepId] = taskRuntime;
-                    steps.Add(taskRuntime);
+                    stepIdToStepRuntime[step.StepId] = stepRuntime;
+                    steps.Add(stepRuntime);
                     stepIndex++;
                 }
             }
