@@ -44,9 +44,9 @@ namespace CloudStairsEndPointCore.Infrastructure
             // The runtime is disposed first, while its domain still exists; unloading the domain
             // first would leave the proxy dead.
             var oldRuntimeObject = Interlocked.Exchange(ref _runtimeObject, null);
-            if (oldRuntimeObject != null && oldRuntimeObject != null)
+            if (oldRuntimeObject != null)
             {
-                ((IDisposable)oldRuntimeObject).Dispose();
+                oldRuntimeObject.Dispose();
             }
 
             var oldRuntimeAppDomain = Interlocked.Exchange(ref _runtimeAppDomain, null);
