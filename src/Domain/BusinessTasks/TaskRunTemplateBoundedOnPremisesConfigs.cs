@@ -48,7 +48,7 @@ namespace CloudStairsEndPointCore.Domain.BusinessTasks
                 bindings[templateParam.StepId] = config;
             }
 
-            this.StepsOnPremisesEnvironmentConfig = new Dictionary<string, OnPremisesEnvironmentSettings>(bindings);
+            this.StepsOnPremisesEnvironmentConfig = bindings;
         }
 
         public TaskRunTemplate RunTemplate { get; private set; }
